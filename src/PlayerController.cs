@@ -730,10 +730,10 @@ public class PlayerController : MonoBehaviour
         while (true)
         {
             yield return wfs;
-            // Both the hunger check and the heal amount read StaticData, not current stats. Each
-            // second it heals 1% of that health value with integer division: 250 gives 2, and
-            // anything under 100 gives 0.
-            if (StaticData.GetStatValue(StatType.hunger) >= 50)
+            // While the player is fed (current hunger 50 or more), each second it heals 1% of the
+            // health value in StaticData with integer division: 250 gives 2, and anything under
+            // 100 gives 0.
+            if (stats.GetCurrentValue(StatType.hunger) >= 50)
             {
                 stats.AddValue(StatType.health, StaticData.GetStatValue(StatType.health) / 100);
 
@@ -775,9 +775,10 @@ public class PlayerController : MonoBehaviour
         {
             yield return wfs;
             // Energy at or below 15 is not restored here; only sleep or added food values raise it
-            // then.
+            // then, so the sleep button shows.
             if (stats.GetCurrentValue(StatType.energy) <= 15)
             {
+                MainConroller.Instance.sleepButton.gameObject.SetActive(true);
                 continue;
             }
             stats.AddValue(StatType.energy, 5);

@@ -23,6 +23,7 @@ public class UpgradeItem : MonoBehaviour
             UpgradeText.text = "+" + value;
         }
 		
+		slider.value = percentage;
 		price_label.text = price.ToString();
 	}
 }

@@ -24,8 +24,8 @@ namespace VALRABEX.Plugins.RewardSpin
 
         public int GetReward(int id)
         {
-            // A negative id maps to the first prize.
-            return rewardsList[Mathf.Clamp(id, 0, rewardsList.Length)].count;
+            // A negative id maps to the first prize, one past the end to the last.
+            return rewardsList[Mathf.Clamp(id, 0, rewardsList.Length - 1)].count;
         }
 
         public int GetRandItem()
