@@ -221,6 +221,12 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
+        /// <summary>The first active object of that name.</summary>
+        public static GameObject Find(string name)
+        {
+            return Engine.objects.FirstOrDefault(go => go.activeInHierarchy && go.name == name);
+        }
+
         public bool activeSelf { get { return activeSelfFlag; } }
         public bool activeInHierarchy
         {

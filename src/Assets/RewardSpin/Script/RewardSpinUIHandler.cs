@@ -60,14 +60,17 @@ namespace Assets.RewardSpin.Script
         public void Init()
         {
             moneyText.text = StaticData.GoldCurrent.ToString();
+            // Init runs from both OnEnables; removing first keeps one listener, so a tap shows one ad.
             if (spinWheelBtn)
             {
+                spinWheelBtn.onClick.RemoveListener(InitSpin);
                 spinWheelBtn.onClick.AddListener(InitSpin);
                 spinWheelBtn.interactable = RewardSpinScript.instance.AdsAvailable;
             }
 
             if (spinBtn)
             {
+                spinBtn.onClick.RemoveListener(OnClickSpin);
                 spinBtn.onClick.AddListener(OnClickSpin);
                 spinBtn.interactable = RewardSpinScript.instance.AdsAvailable;
             }
