@@ -7,6 +7,7 @@ using UnityEngine;
 public class GMHZ_Show
 {
     public static readonly GMHZ_Show Instance = new GMHZ_Show();
+    /// <summary>Always true unless a test takes the ad away.</summary>
     public static bool IncentivizedAvailable = true;
     /// <summary>Set by a test: the next rewarded ad ends unwatched.</summary>
     public static bool NextIncentivizedUnwatched;

@@ -24,7 +24,7 @@ namespace VALRABEX.Plugins.RewardSpin
 
         public int GetReward(int id)
         {
-            // A negative id maps to the first prize, one past the end to the last.
+            // A negative id maps to the first prize, an id past the end to the last.
             return rewardsList[Mathf.Clamp(id, 0, rewardsList.Length - 1)].count;
         }
 
