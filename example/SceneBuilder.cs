@@ -39,6 +39,8 @@ public class Level
     /// <summary>The host's trigger messages: thing's collider enters or leaves the player's search trigger.</summary>
     public void Near(Component thing) { player.inter_serch.gameObject.SendMessage("OnTriggerEnter", thing.GetComponent<Collider>()); }
     public void Away(Component thing) { player.inter_serch.gameObject.SendMessage("OnTriggerExit", thing.GetComponent<Collider>()); }
+    /// <summary>The host's OnTriggerStay to the player while thing's collider is inside its trigger.</summary>
+    public void Stay(Component thing) { player.gameObject.SendMessage("OnTriggerStay", thing.GetComponent<Collider>()); }
 }
 
 public static class SceneBuilder

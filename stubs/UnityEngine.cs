@@ -252,7 +252,6 @@ namespace UnityEngine
                 transform = t;
             }
             Attach(c);
-            if (Engine.loaded) Engine.Refresh(this);
             return c;
         }
 

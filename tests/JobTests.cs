@@ -154,7 +154,7 @@ public class JobTests : SceneTest
         Assert.Equal(1, StaticData.ally_info.AllyCount);
         Assert.False(player.btn_ally_image.gameObject.activeSelf);
 
-        player.gameObject.SendMessage("OnTriggerStay", level.ally.GetComponent<Collider>());
+        level.Stay(level.ally);
         Assert.Equal(player.baby_spr, player.btn_ally_image.sprite);
         level.Tap("ally");
         Assert.Equal(1, StaticData.ally_info.ChildCount);

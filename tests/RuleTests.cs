@@ -136,11 +136,11 @@ public class RuleTests : SceneTest
 
         level.Near(level.ally);
         level.main.popup.label.text = "";
-        player.gameObject.SendMessage("OnTriggerStay", level.ally.GetComponent<Collider>());
+        level.Stay(level.ally);
         Assert.Equal("", level.main.popup.label.text);
         level.Run(15.1f);
         level.ally.ally = true;
-        player.gameObject.SendMessage("OnTriggerStay", level.ally.GetComponent<Collider>());
+        level.Stay(level.ally);
         Assert.Equal("You must be at lest level 5 to breed", level.main.popup.label.text);
 
         Start(11);
