@@ -17,6 +17,12 @@ public class EarnButton : MonoBehaviour
         GMHZ_Show.IncentivizedComplited -= GiveReward;
     }
 
+    void OnDestroy()
+    {
+        GMHZ_Show.IncentivizedIncomplited -= NoReward;
+        GMHZ_Show.IncentivizedComplited -= GiveReward;
+    }
+
 
     void ChangeMoneyText(int newVal)
     {
@@ -28,6 +34,7 @@ public class EarnButton : MonoBehaviour
     {
         Debug.Log("GiveReward");
         StaticData.GoldCurrent += 50;
+        StaticData.Save();
         moneyText.text = StaticData.GoldCurrent.ToString();
         GMHZ_Show.IncentivizedComplited -= GiveReward;
     }

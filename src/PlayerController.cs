@@ -459,9 +459,9 @@ public class PlayerController : MonoBehaviour
         }
         anim.SetTrigger("Event");
         // eatable_objects was taken before the removal above, so the button stays visible when
-        // more than one food was in range. Endless water always keeps it visible.
+        // more than one food was in range. Food that is not used up keeps it visible.
         btn_eat_image.gameObject.SetActive(eatable_objects.Length > 1);
-        if (food.TypeOfFood == FoodType.WaterEndless)
+        if (food.TypeOfFood != FoodType.FoodSingle)
             btn_eat_image.gameObject.SetActive(true);
     }
 
@@ -753,10 +753,11 @@ public class PlayerController : MonoBehaviour
         {
             yield return wfs;
             // At zero hunger, health drops by out_of_food_damage each tick and the indicator
-            // panics. This path does not call Death; only TakeDamege does.
+            // panics; reaching 0 health is death, as in TakeDamege.
             if (stats.GetCurrentValue(StatType.hunger) == 0)
             {
                 stats.AddValue(StatType.health, -out_of_food_damage);
+                if (stats[StatType.health] <= 0) Death();
                 indicators[StatType.hunger].Panic = true;
                 continue;
             }
@@ -891,9 +892,7 @@ public class PlayerStats
         {
             int val = Mathf.Clamp(value, 0, max_values[type]);
             current_values[type] = val;
-            if (OnValueChanged != null && type != StatType.damage) OnValueChanged(type, val);
-            if (OnValueChanged != null && type != StatType.armor) OnValueChanged(type, val);
-            if (OnValueChanged != null && type != StatType.regenHp) OnValueChanged(type, val);
+            if (OnValueChanged != null && type != StatType.damage && type != StatType.armor && type != StatType.regenHp) OnValueChanged(type, val);
         }
     }
     public int GetMaxValue(StatType type)

@@ -24,15 +24,14 @@ public class PopupInfo : MonoBehaviour
     IEnumerator cr_Show()
     {
         Color col = Color.white;
-        float t = show_time;
+        float t = flash_time;
         label.color = col;
         yield return new WaitForSeconds(show_time);
         while (t > 0)
         {
             yield return null;
             t -= Time.deltaTime;
-            // With show_time 2 and flash_time 1, alpha stays at 1 or above for one more second,
-            // then fades out over the last.
+            // With show_time 2 and flash_time 1, alpha falls from 1 to 0 over the third second.
             col.a = t / flash_time;
             label.color = col;
         }

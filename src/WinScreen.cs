@@ -12,6 +12,7 @@ public class WinScreen : MonoBehaviour
     public Button DoubleReward;
 
 	int reward;
+	bool doubled;
 	float money_anim_time = 1;
 	
 	[ContextMenu("Show")]
@@ -24,6 +25,7 @@ public class WinScreen : MonoBehaviour
         gameObject.SetActive(true);
 		Sounder.Instance.Play("event");
 		this.reward = reward;
+		doubled = false;
 		anim.Play("WinScreen");
 
         // The rate prompt appears on odd levels from 5: 5, 7, 9 and so on.
@@ -34,7 +36,8 @@ public class WinScreen : MonoBehaviour
     public void DoubleReaward()
     {
         // cr_MoneyTick credits the base reward. This adds it once more, so the shown amount is
-        // reward * 2.
+        // reward * 2, and hides the button so that only one ad doubles it.
+        doubled = true;
         money.text = (reward * 2).ToString();
         StaticData.GoldCurrent += reward;
 		StaticData.Save();
@@ -44,7 +47,7 @@ public class WinScreen : MonoBehaviour
     private void Update()
     {
         // This is polled every frame because ad availability can change while the screen is open.
-        DoubleReward.gameObject.SetActive(GMHZ_Show.IncentivizedAvailable);
+        DoubleReward.gameObject.SetActive(GMHZ_Show.IncentivizedAvailable && !doubled);
     }
 
     private void OnEnable()
@@ -92,8 +95,9 @@ public class WinScreen : MonoBehaviour
 			yield return null;
 		}
 		
-		// The loop stops short of 100%, so the exact final value is set here.
-		money.text = reward.ToString();
+		// The loop stops short of 100%, so the exact final value is set here, doubled if an ad
+		// already doubled it.
+		money.text = (doubled ? reward * 2 : reward).ToString();
 		StaticData.GoldCurrent += reward;
 		StaticData.Save();
 		mainGold.text = StaticData.GoldCurrent.ToString();

@@ -93,9 +93,12 @@ public class JobTests : SceneTest
     public void Eating_adds_the_food_and_drinking_completes_mission_4_and_empties_the_barrel()
     {
         Start(4);
-        stats[StatType.hunger] = 50;
+        stats[StatType.hunger] = 20;
+        level.food.TypeOfFood = FoodType.FoodEndless;
         level.Near(level.food);
+        level.Tap("eat");
         Assert.True(player.btn_eat_image.gameObject.activeSelf);
+        level.food.TypeOfFood = FoodType.FoodSingle;
         level.Tap("eat");
         Assert.Equal(80, stats[StatType.hunger]);
         Assert.True(level.food == null);
@@ -182,6 +185,9 @@ public class JobTests : SceneTest
         Assert.True(player.hunger_indicator.Panic);
         Assert.Equal(15, stats[StatType.energy]);
         Assert.Equal(0.51f, player.hp_indicator.Value, 3);
+        stats[StatType.health] = 1;
+        level.Run(2);
+        Assert.True(level.main.dead_screen.activeSelf);
     }
 
     [Fact]
@@ -263,6 +269,8 @@ public class JobTests : SceneTest
         level.Tap("earn");
         Assert.Equal(50, StaticData.GoldCurrent);
         Assert.Equal("50", level.upgrade_box.mainGold.text);
+        StaticData.Load();
+        Assert.Equal(50, StaticData.GoldCurrent);
         GMHZ_Show.IncentivizedAvailable = false;
         level.Run(0.1f);
         Assert.False(level.buttons["earn"].interactable);
@@ -284,6 +292,9 @@ public class JobTests : SceneTest
         level.Tap("double");
         Assert.Equal(1000, StaticData.GoldCurrent);
         Assert.Equal("1000", level.win_screen.money.text);
+        level.Run(0.1f);
+        level.Tap("double");
+        Assert.Equal(1000, StaticData.GoldCurrent);
         StaticData.Load();
         Assert.Equal(1000, StaticData.GoldCurrent);
     }
@@ -309,7 +320,7 @@ public class JobTests : SceneTest
         PopupInfo popup = level.main.popup;
         Assert.True(popup.gameObject.activeSelf);
         Assert.Equal(1, popup.label.color.a);
-        level.Run(3.5f);
+        level.Run(2.5f);
         Assert.InRange(popup.label.color.a, 0.01f, 0.99f);
         level.Run(1);
         Assert.False(popup.gameObject.activeSelf);

@@ -72,9 +72,9 @@ namespace Assets.RewardSpin.Script
             {
                 // The handler is registered before Init so that static lookups reach this one.
                 RewardSpinUIHandler.Instance = rewardSpinUIHandler;
+                rewardSpinUIHandler.Init();
             }
 
-            rewardSpinUIHandler.Init();
             StartCheckAds();
         }
 

@@ -63,7 +63,7 @@ namespace Assets.RewardSpin.Script
             spinning = false;
 
             //Количество призов
-            anglePerItem = (360 / RewardSpinScript.instance.spinWheelSetup.rewardsList.Length);
+            anglePerItem = (360f / RewardSpinScript.instance.spinWheelSetup.rewardsList.Length);
         }
 
         public void StartSpin()
