@@ -326,8 +326,7 @@ public class PlayerController : MonoBehaviour
                 attack_button.button.interactable = false;
                 attack_button.fill.enabled = true;
                 Grab.enabled = false;
-                Vector3 TargetPosition = GrapTarget.gameObject.transform.position;
-                Grab.gameObject.transform.position = new Vector3(TargetPosition.x, TargetPosition.y, TargetPosition.z);
+                Grab.gameObject.transform.position = GrapTarget.position;
                 Grab.gameObject.transform.parent = GrapTarget.gameObject.transform;
                 StartCoroutine(cr_OnTime(Grab));
                 Debug.Log("Взял: " + Grab.name);
@@ -716,7 +715,7 @@ public class PlayerController : MonoBehaviour
         }
 
         // Indicators take a 0–1 fraction, e.g. 30 of 120 gives 0.25.
-        indicators[type].Value = (float)val / (float)stats.GetMaxValue(type);
+        indicators[type].Value = (float)val / stats.GetMaxValue(type);
 
         if (val == 0)
         {

@@ -53,10 +53,9 @@ public class UpgradeBox : MonoBehaviour
 
 		foreach(var it in items)
 		{
-			float full = StaticData.StatLevels[it.Key];
 			// Levels are shown as a fraction of 11, e.g. level 5 gives about 0.45. Level 11 gives
 			// exactly 1, which UpgradeItem treats as the maximum.
-			float progress = full / 11;
+			float progress = StaticData.StatLevels[it.Key] / 11f;
 
 			it.Value.SetValue(progress, StaticData.GetUpgradePrice(it.Key), StaticData.GetStatValueNext(it.Key));
 		}

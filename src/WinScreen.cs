@@ -86,7 +86,7 @@ public class WinScreen : MonoBehaviour
 		{
 			float percent = t / money_anim_time;
 
-			val_at_tick = (int)((float)reward * percent);
+			val_at_tick = (int)(reward * percent);
 
 			money.text = val_at_tick.ToString();
 
