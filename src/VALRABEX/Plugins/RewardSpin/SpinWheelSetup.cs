@@ -35,13 +35,13 @@ namespace VALRABEX.Plugins.RewardSpin
                 // The int overload gives 0 to sum-1. For example, chances 50, 30 and 20 map 0-49
                 // to item 0, 50-79 to item 1 and 80-99 to item 2. A prize with chance 0 is never
                 // drawn.
-                var poesis = UnityEngine.Random.Range(0, GetTotalChanceSum());
+                var roll = UnityEngine.Random.Range(0, GetTotalChanceSum());
 
                 var tempSum = 0;
                 for (var i = 0; i < rewardsList.Length; i++)
                 {
                     // if we are in a bet place we return value
-                    if (tempSum <= poesis && poesis < tempSum + rewardsList[i].chance)
+                    if (tempSum <= roll && roll < tempSum + rewardsList[i].chance)
                     {
                         return i;
                     }
