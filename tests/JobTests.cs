@@ -3,7 +3,7 @@ using Assets.RewardSpin.Script;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of shared/GAPS.md, driven as the player and the host would.</summary>
+/// <summary>One test a job of the game, driven as the player and the host would.</summary>
 public class JobTests : SceneTest
 {
     [Fact]
